@@ -82,7 +82,7 @@ public class AsteroidBehaviour : MonoBehaviour
             if (win_)
             {
                 print("We win!");
-                FindObjectOfType<UiManager>().ShowEndGameScreen();
+                FindObjectOfType<UiManager>().ShowWinScreen();
             }
             Debug.Log("We caught an asteroid!");
 

@@ -23,6 +23,7 @@ public class Jaws : MonoBehaviour
     public void CloseJaws()
     {
         myAnim.SetTrigger("CloseTeeth");
+        Shake();
     }
 
     /// <summary>
