@@ -222,4 +222,88 @@ public class JobTests
         Host.Run(50);
         Assert.Equal((Quaternion.Euler(0, 0, 75) * Vector3.up).ToString(), asteroid.up.ToString());
     }
+
+    [Fact]
+    public void ResourcesAreSpentAllOrNothingAndPreciousWaitsForLevel2()
+    {
+        StartScene();
+        PlayerResources resources = Find<PlayerResources>();
+        resources.CommonMetalStored = 3;
+        resources.PreciousMetalStored = 2;
+        Assert.Equal(0, resources.PreciousMetalStored);
+        Assert.False(resources.consumeResources(6, 3, 0) || resources.consumeResources(5, 4, 0) || resources.consumeResources(5, 3, 1));
+        Assert.Equal((5, 3), (resources.MagmaStored, resources.CommonMetalStored));
+        Assert.True(resources.consumeResources(5, 3, 0));
+        Assert.Equal(("0", "0/10"), (TextOf("Magma"), TextOf("Metal")));
+        resources.canCollectPrecious_ = true;
+        resources.PreciousMetalStored = 2;
+        Assert.Equal(2, resources.PreciousMetalStored);
+    }
+
+    [Fact]
+    public void RepairStopsAtFullAndDamageIsIgnoredWhenIndestructibleOrDead()
+    {
+        StartScene();
+        HealthSystem health = Find<HealthSystem>();
+        health.TakeDamage(30);
+        health.Repair(50);
+        Assert.Equal(1, Hull);
+        health.indestructable = true;
+        health.TakeDamage(30);
+        Assert.Equal(1, Hull);
+        health.indestructable = false;
+        health.TakeDamage(100);
+        Assert.Equal(0, Hull);
+        GameObject endScreen = Named("EndGameScreen");
+        endScreen.SetActive(false);
+        health.TakeDamage(10);
+        Assert.False(endScreen.activeSelf);
+    }
+
+    [Fact]
+    public void SpaceWithoutMagmaLaunchesNothingAndSaysSo()
+    {
+        StartScene();
+        Find<PlayerResources>().MagmaStored = 0;
+        TextWriter console = System.Console.Out;
+        var output = new StringWriter();
+        System.Console.SetOut(output);
+        Host.Press(KeyCode.Space);
+        Host.Run(1);
+        System.Console.SetOut(console);
+        Assert.Contains("Not enough magma fool!", output.ToString());
+        Assert.Null(Named("LaunchedAsteroid(Clone)"));
+        Assert.Equal("0", TextOf("Magma"));
+    }
+
+    [Fact]
+    public void TheStartFieldHasSmallAsteroidsClearOfTheShipAndNoShips()
+    {
+        StartScene();
+        GameObject[] asteroids = Tagged("asteroid"), enemies = Tagged("Enemy");
+        bool InStart(GameObject g) => Mathf.Abs(g.transform.position.x) < 50 && Mathf.Abs(g.transform.position.y) < 50;
+        // On a level 0 field, spots within 2 units of its centre are skipped.
+        var crowded = Find<AsteroidCreator>().createAsteroidField(4, 4, Vector3.zero, 0);
+        Assert.All(crowded, a => Assert.True(Vector3.Distance(a.transform.position, Vector3.zero) >= 2));
+        Assert.DoesNotContain(enemies, InStart);
+        // The eight fields around it are level 1: small asteroids and two ships each (a ship that
+        // an asteroid struck at once is scrap).
+        Assert.All(asteroids, a => Assert.Equal("SmallAsteroid(Clone)", a.name));
+        Assert.Equal(16, enemies.Length + Tagged("Scrap").Length);
+    }
+
+    [Fact]
+    public void TheRightStickTurnsTheShipOutsideTheDeadZoneAndKeepsTheHeading()
+    {
+        StartScene();
+        Host.axes["RightStickHorizontal"] = 0.05f;
+        Host.Run(1);
+        Assert.True(Vector3.Distance(Vector3.up, Ship.transform.up) < 0.01f);
+        Host.axes["RightStickHorizontal"] = 1;
+        Host.Run(1);
+        Assert.True(Vector3.Distance(Vector3.right, Ship.transform.up) < 0.01f);
+        Host.axes["RightStickHorizontal"] = 0;
+        Host.Run(1);
+        Assert.True(Vector3.Distance(Vector3.right, Ship.transform.up) < 0.01f);
+    }
 }
