@@ -29,14 +29,13 @@ public static class Program
     static void Play(string word)
     {
         string[] pair = word.Split('=');
-        Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == word);
         if (pair.Length == 2 && float.TryParse(pair[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value))
             Host.axes[pair[0]] = value;
         else if (int.TryParse(word, out int frames))
             Host.Run(frames);
         else if (Enum.TryParse(word, out KeyCode key))
             Host.Press(key);
-        else if (button != null)
+        else if (Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == word) is Button button)
             button.onClick();
         else
             Console.WriteLine("Unknown word: " + word);

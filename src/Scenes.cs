@@ -19,8 +19,16 @@ public static class Scenes
     static void BuildMenu()
     {
         LevelChange levelChange = new GameObject("Menu").AddComponent<LevelChange>();
-        new GameObject("Play").AddComponent<Button>().onClick = levelChange.ChangeLevel;
-        new GameObject("Quit").AddComponent<Button>().onClick = levelChange.QuitGame;
+        MenuButton("Play").onClick = levelChange.ChangeLevel;
+        MenuButton("Quit").onClick = levelChange.QuitGame;
+    }
+
+    // A button labelled with its name.
+    static Button MenuButton(string name)
+    {
+        GameObject button = new GameObject(name);
+        button.AddComponent<Text>().text = name;
+        return button.AddComponent<Button>();
     }
 
     static void BuildGame(string control)
@@ -121,6 +129,9 @@ public static class Scenes
         creator.largeAsteroid_ = Asteroid("LargeAsteroid", 1.5f, poof, explosion, ("magmaValues", new[] { 2, 3 }),
             ("metalValues", new[] { 4, 6 }), ("pMetalValues", new[] { 2, 3 }), ("damageDoneOnCollision", 35));
         creator.backgroundAsteroid_ = background;
+        // Field asteroids only: a launched one keeps the launch point's rotation for its push.
+        foreach (GameObject asteroid in new[] { creator.smallAsteroid_, creator.mediumAsteroid_, creator.largeAsteroid_ })
+            asteroid.AddComponent<SpawnRotation>().spawnRotation = new Vector3(0, 0, 45);
         creators.AddComponent<ShipSpawner>().ship_ = enemy;
     }
 
@@ -134,8 +145,6 @@ public static class Scenes
         Set(behaviour, ("poofParticle", poof), ("explosionParticle", explosion));
         Set(behaviour, values);
         asteroid.AddComponent<AsteroidMovement>().rotation_ = new Vector3(0, 0, 30);
-        if (name != "LaunchedAsteroid")
-            asteroid.AddComponent<SpawnRotation>().spawnRotation = new Vector3(0, 0, 45);
         return asteroid;
     }
 
