@@ -105,6 +105,7 @@ public static class Scenes
             Set(ship.AddComponent<PlayerControls>(), ("playerMovementSpeed", 10f), ("playerRotationSpeed", 10f));
 
         GameObject camera = new GameObject("Camera");
+        camera.tag = "MainCamera";
         CameraFollow follow = camera.AddComponent<CameraFollow>();
         Set(follow, ("followTarget", ship.transform), ("cameraOffset", new Vector3(0, 0, -20)));
         follow.shakeAmount = 0.3f;
