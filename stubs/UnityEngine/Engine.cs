@@ -123,7 +123,7 @@ namespace UnityEngine
             if (!g.activeSelf)
                 return;
             found.AddRange(g.components.OfType<T>());
-            foreach (Transform child in g.transform.children.ToArray())
+            foreach (Transform child in g.transform.children)
                 Collect(child.gameObject, found);
         }
 
