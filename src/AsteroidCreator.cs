@@ -67,7 +67,7 @@ public class AsteroidCreator : MonoBehaviour
             Vector3 pos = new Vector3(x, y, 0f);
             // Only level 0 keeps a 2-unit gap around the start point, and skipped spots are not
             // retried, so the count can come out lower.
-            if (level == 0 && Vector3.Distance(pos, position) < 2f) {
+            if (level == 0 && Vector3.Distance(pos + position, position) < 2f) {
                 print("Protected start position");
                 continue;
             }

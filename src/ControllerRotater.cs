@@ -27,12 +27,6 @@ public class ControllerRotater : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetButton("Fire1")) {
-            // The thrust is applied along the local x axis, which the aim rotation turns to face
-            // the stick.
-            m_rigidbody.AddRelativeForce(10 * Vector3.right);
-        }
-
         // Store x and y axis input
         horizontal = Input.GetAxis("Horizontal");
         vertical = Input.GetAxis("Vertical");
@@ -50,5 +44,14 @@ public class ControllerRotater : MonoBehaviour
             transform.rotation = Quaternion.RotateTowards(transform.rotation, aimRotation, turnSpeed * Time.deltaTime);
         }
 
+    }
+
+    void FixedUpdate()
+    {
+        if (Input.GetButton("Fire1")) {
+            // The thrust is applied along the local x axis, which the aim rotation turns to face
+            // the stick.
+            m_rigidbody.AddRelativeForce(10 * Vector3.right);
+        }
     }
 }

@@ -127,9 +127,9 @@ public class GeneralSpawner : MonoBehaviour
                     fields_[xFieldPosition + 1][yFieldPosition + 1].level);
 
             // create the background in the area around the player
-            for (int i = xFieldPosition - backgroundAreaSize; i < xFieldPosition + backgroundAreaSize; ++i)
+            for (int i = Mathf.Max(0, xFieldPosition - backgroundAreaSize + 1); i < Mathf.Min(mapSize_, xFieldPosition + backgroundAreaSize); ++i)
             {
-                for (int j = yFieldPosition - backgroundAreaSize; j < yFieldPosition + backgroundAreaSize; ++j)
+                for (int j = Mathf.Max(0, yFieldPosition - backgroundAreaSize + 1); j < Mathf.Min(mapSize_, yFieldPosition + backgroundAreaSize); ++j)
                 {
                     if (!fields_[i][j].activeBackground) {
                         createBackground(i, j);
@@ -167,7 +167,7 @@ public class GeneralSpawner : MonoBehaviour
                     if (fields_[i][position].active) destroyField(i, position);
                 }
                 position = yFieldPosition + destroydistance;
-                for (int i = xFieldPosition - destroydistance; i < xFieldPosition + destroydistance; ++i)
+                for (int i = xFieldPosition - destroydistance; i <= xFieldPosition + destroydistance; ++i)
                 {
                     if (fields_[i][position].active) destroyField(i, position);
                 }
@@ -175,6 +175,8 @@ public class GeneralSpawner : MonoBehaviour
             }
 
             // destroy all background that is out of the player's background distance
+            if (xFieldPosition >= backgroundAreaSize && xFieldPosition < mapSize_ - backgroundAreaSize &&
+                yFieldPosition >= backgroundAreaSize && yFieldPosition < mapSize_ - backgroundAreaSize)
             {
                 int position = xFieldPosition - backgroundAreaSize;
                 for (int i = yFieldPosition - backgroundAreaSize; i < yFieldPosition + backgroundAreaSize; ++i)
@@ -192,7 +194,7 @@ public class GeneralSpawner : MonoBehaviour
                     if (fields_[i][position].activeBackground) destroyBackground(i, position);
                 }
                 position = yFieldPosition + backgroundAreaSize;
-                for (int i = xFieldPosition - backgroundAreaSize; i < xFieldPosition + backgroundAreaSize; ++i)
+                for (int i = xFieldPosition - backgroundAreaSize; i <= xFieldPosition + backgroundAreaSize; ++i)
                 {
                     if (fields_[i][position].activeBackground) destroyBackground(i, position);
                 }

@@ -116,7 +116,7 @@ public class LevellingUp : MonoBehaviour
 						ui_.preciousMax_ = level4.precious;
 						resources.updateResourceUI();
 
-						camera_.cameraOffset = new Vector3(0, 0, camera_.cameraOffset.z * level2Size.z);
+						camera_.cameraOffset = new Vector3(0, 0, camera_.cameraOffset.z * level3Size.z);
 					}
 					break;
 				case 3:
@@ -135,7 +135,7 @@ public class LevellingUp : MonoBehaviour
 						ui_.preciousMax_ = 0;
 						resources.updateResourceUI();
 
-						camera_.cameraOffset = new Vector3(0, 0, camera_.cameraOffset.z * level2Size.z);
+						camera_.cameraOffset = new Vector3(0, 0, camera_.cameraOffset.z * level4Size.z);
 
 
 						// Create planet

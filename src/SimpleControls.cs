@@ -23,17 +23,17 @@ public class SimpleControls : MonoBehaviour
     {
 		horizontal = Input.GetAxis("Horizontal");
 		vertical = Input.GetAxis("Vertical");
+    }
 
+	private void FixedUpdate()
+	{
         if(vertical != 0)
             Accelerate();
 
         if(Input.GetButton("Fire1")){
             Accelerate();
         }
-    }
 
-	private void FixedUpdate()
-	{
         if(horizontal != 0){
             
             // Cleared on each turning step so spin from collisions doesn't add to the stick turn.

@@ -59,6 +59,34 @@ public class JobTests
         Host.Run(60);
         Assert.DoesNotContain(Tagged("asteroid"), a => a.transform.position.x < -60);
         Assert.Contains(Tagged("asteroid"), a => a.transform.position.x > 160 && a.name == "MediumAsteroid(Clone)");
+
+        // A step down and left clears the upper right corner of the ring too.
+        Ship.transform.position = new Vector3(0, -100, 0);
+        Host.Run(50);
+        Assert.DoesNotContain(Tagged("asteroid"), a => a.transform.position.x > 160 && a.transform.position.y > 60);
+
+        // Standing still, no background is made only to be destroyed.
+        var probe = new GameObject("Probe").AddComponent<BackgroundCount>();
+        int background = Object.FindObjectsOfType<Transform>().Count(t => t.name == "BackgroundAsteroid(Clone)");
+        Host.Run(50);
+        Assert.Equal(background, probe.most);
+
+        // Near the map's edge the background stops at the edge.
+        TextWriter console = System.Console.Out;
+        var output = new StringWriter();
+        System.Console.SetOut(output);
+        Ship.transform.position = new Vector3(-49700, 0, 0);
+        Host.Run(50);
+        System.Console.SetOut(console);
+        Assert.DoesNotContain("Error", output.ToString());
+        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "BackgroundAsteroid(Clone)" && t.position.x < -49000);
+    }
+
+    // Counts the background asteroids at the end of each frame, before what the frame destroyed is gone.
+    class BackgroundCount : MonoBehaviour
+    {
+        public int most;
+        void LateUpdate() => most = System.Math.Max(most, Object.FindObjectsOfType<Transform>().Count(t => t.name == "BackgroundAsteroid(Clone)"));
     }
 
     [Theory]

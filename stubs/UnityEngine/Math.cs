@@ -103,6 +103,8 @@ namespace UnityEngine
 
         public static float Abs(float f) => MathF.Abs(f);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+        public static int Max(int a, int b) => Math.Max(a, b);
+        public static int Min(int a, int b) => Math.Min(a, b);
     }
 
     public static class Random
