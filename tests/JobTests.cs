@@ -32,6 +32,18 @@ public class JobTests
     static GameObject Place(GameObject prefab, float x, float y) => Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
     static GameObject SmallAsteroid => Find<AsteroidCreator>().smallAsteroid_;
     static GameObject[] Tagged(string tag) => Object.FindObjectsOfType<Transform>().Where(t => t.CompareTag(tag)).Select(t => t.gameObject).ToArray();
+    static Transform[] Background => Object.FindObjectsOfType<Transform>().Where(t => t.name == "BackgroundAsteroid(Clone)").ToArray();
+
+    // What the engine and the scripts print while the frames run.
+    static string Printed(System.Action run)
+    {
+        TextWriter console = System.Console.Out;
+        var output = new StringWriter();
+        System.Console.SetOut(output);
+        run();
+        System.Console.SetOut(console);
+        return output.ToString();
+    }
 
     [Fact]
     public void MenuPlayLoadsTheGameQuitEndsAndEscapeGoesBack()
@@ -67,26 +79,21 @@ public class JobTests
 
         // Standing still, no background is made only to be destroyed.
         var probe = new GameObject("Probe").AddComponent<BackgroundCount>();
-        int background = Object.FindObjectsOfType<Transform>().Count(t => t.name == "BackgroundAsteroid(Clone)");
+        int background = Background.Length;
         Host.Run(50);
         Assert.Equal(background, probe.most);
 
         // Near the map's edge the background stops at the edge.
-        TextWriter console = System.Console.Out;
-        var output = new StringWriter();
-        System.Console.SetOut(output);
         Ship.transform.position = new Vector3(-49700, 0, 0);
-        Host.Run(50);
-        System.Console.SetOut(console);
-        Assert.DoesNotContain("Error", output.ToString());
-        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "BackgroundAsteroid(Clone)" && t.position.x < -49000);
+        Assert.DoesNotContain("Error", Printed(() => Host.Run(50)));
+        Assert.Contains(Background, t => t.position.x < -49000);
     }
 
     // Counts the background asteroids at the end of each frame, before what the frame destroyed is gone.
     class BackgroundCount : MonoBehaviour
     {
         public int most;
-        void LateUpdate() => most = System.Math.Max(most, Object.FindObjectsOfType<Transform>().Count(t => t.name == "BackgroundAsteroid(Clone)"));
+        void LateUpdate() => most = System.Math.Max(most, Background.Length);
     }
 
     [Theory]
@@ -293,13 +300,8 @@ public class JobTests
     {
         StartScene();
         Find<PlayerResources>().MagmaStored = 0;
-        TextWriter console = System.Console.Out;
-        var output = new StringWriter();
-        System.Console.SetOut(output);
         Host.Press(KeyCode.Space);
-        Host.Run(1);
-        System.Console.SetOut(console);
-        Assert.Contains("Not enough magma fool!", output.ToString());
+        Assert.Contains("Not enough magma fool!", Printed(() => Host.Run(1)));
         Assert.Null(Named("LaunchedAsteroid(Clone)"));
         Assert.Equal("0", TextOf("Magma"));
     }
