@@ -39,8 +39,8 @@ public class AsteroidBehaviour : MonoBehaviour
 
     private int GetRandomDropValues(int[] _array)
     {
-        int _randArelayNr = Random.Range(0, _array.Length);
-        return _array[_randArelayNr];
+        int _randIndex = Random.Range(0, _array.Length);
+        return _array[_randIndex];
     }
 
     /// <summary>
