@@ -266,25 +266,25 @@ public class GeneralSpawner : MonoBehaviour
     private void destroyField(int xFieldPosition, int yFieldPosition)
     {
         Field field = fields_[xFieldPosition][yFieldPosition];
-        List<GameObject> objetcs = field.objects;
-        if (objetcs == null)
+        List<GameObject> objects = field.objects;
+        if (objects == null)
         {
             Debug.LogError("Found an active field without objects");
             return;
         }
-        for (int i = 0; i < objetcs.Count; ++i)
+        for (int i = 0; i < objects.Count; ++i)
         {
             // Objects that drifted into another active field are handed to it instead of
             // destroyed.
-            Vector3 position = objetcs[i].gameObject.transform.position;
+            Vector3 position = objects[i].gameObject.transform.position;
             int x = mapToFieldPosition(position.x);
             int y = mapToFieldPosition(position.y);
             // if the object is outside its field move/add it to the active field
             if (fields_[x][y].active && !(xFieldPosition == x && yFieldPosition == y))
-                fields_[x][y].objects.Add(objetcs[i]);
+                fields_[x][y].objects.Add(objects[i]);
             else
                 // destroy it if it's no longer needed
-                Object.Destroy(objetcs[i].gameObject);
+                Object.Destroy(objects[i].gameObject);
         }
         field.active = false;
         field.objects = new List<GameObject>();
