@@ -124,8 +124,7 @@ public class AsteroidCreator : MonoBehaviour
             float moveY = Random.Range(-maxMove / 2, maxMove / 2);
             float rand = Random.Range(0f, 1f);
 
-            GameObject asteroid = null;
-            asteroid = Object.Instantiate(backgroundAsteroid_);
+            GameObject asteroid = Object.Instantiate(backgroundAsteroid_);
             asteroid.transform.position = pos + position;
             asteroid.transform.rotation = Quaternion.Euler(new Vector3(rotX, rotY, rotZ));
             asteroid.GetComponent<Rigidbody>().AddForce(new Vector3(moveX/10, moveY/10, 0));

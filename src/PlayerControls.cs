@@ -28,8 +28,6 @@ public class PlayerControls : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		float horiz = Input.GetAxis("Horizontal");
-		float vert = Input.GetAxis("Vertical");
 		float fHorizontal = Input.GetAxis("RightStickHorizontal");
 		float fVertical = Input.GetAxis("RightStickVertical");
 
